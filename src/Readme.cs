@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Editor-only data asset holding a title, an icon and sections of text with links.
+/// </summary>
+public class Readme : ScriptableObject
+{
+    public Texture2D icon;
+    public string title;
+    public Section[] sections;
+    public bool loadedLayout;
+    
+    [System.Serializable] 
+    public class Section
+    {
+        public string heading, text, linkText, url;
+    }
+}
