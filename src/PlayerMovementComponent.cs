@@ -65,15 +65,15 @@ public class PlayerMovementComponent : MonoBehaviour
         // Removes the sprite offset so the lerp runs in cell-corner space and adds it back once.
         Vector2 startPos = transform.position - new Vector3(_spriteSize.x, _spriteSize.y, 0);
         
-        _targetPosition = _moveableTilemap.CellToWorld(_tilePosition + _nextMove) + new Vector3(_spriteSize.x, _spriteSize.y, 0);
+        _targetPosition = _moveableTilemap.CellToWorld(_tilePosition + _nextMove);
         
         float timeSinceDash = 0f;
         float x = 0;
-        // The last frame can overshoot _moveTime, so x reaches 1 and the end point is exact.
+        // The last frame can overshoot _moveTime; clamped there, x reaches 1 and the end point is exact.
         while (timeSinceDash < _moveTime)
         {
             timeSinceDash += Time.deltaTime;
-            x = Mathf.Sin((Mathf.PI/2) * timeSinceDash / _moveTime);
+            x = Mathf.Sin((Mathf.PI/2) * Mathf.Min(timeSinceDash / _moveTime, 1));
                     
             transform.position = Vector2.Lerp(startPos, _targetPosition, x) + _spriteSize;
             // Keeps z at -1 so the player draws in front of the tilemap.
@@ -103,6 +103,6 @@ public class PlayerMovementComponent : MonoBehaviour
     private void Return()
     {
         _nextMove = Vector3Int.zero;
-        _targetPosition = _moveableTilemap.CellToWorld(_tilePosition + _nextMove) + new Vector3(_spriteSize.x, _spriteSize.y, 0);
+        _targetPosition = _moveableTilemap.CellToWorld(_tilePosition + _nextMove);
     }
 }

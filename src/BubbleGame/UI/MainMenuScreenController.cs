@@ -9,6 +9,7 @@ namespace BubbleGame.UI
         [SerializeField] private Button _playButton;
         [SerializeField] private Button _optionsButton;
         [SerializeField] private Button _exitButton;
+        [SerializeField] private GameObject _optionsMenu;
 
         /// <summary>
         /// Wires the menu buttons; OnDestroy removes the listeners again.
@@ -29,7 +30,7 @@ namespace BubbleGame.UI
 
         private void OpenOptionsMenu()
         {
-            
+            _optionsMenu.SetActive(true);
         }
 
         private void QuitGame()

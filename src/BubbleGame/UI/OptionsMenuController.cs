@@ -6,10 +6,15 @@ using UnityEngine.UI;
 namespace BubbleGame.UI
 {
     /// <summary>
-    /// Only holds a slider reference so far.
+    /// Sets the game's volume when its slider changes.
     /// </summary>
     public class OptionsMenuController : MonoBehaviour
     {
         [SerializeField] private Slider _slider;
+
+        private void Awake()
+        {
+            _slider.onValueChanged.AddListener(volume => AudioListener.volume = volume);
+        }
     }
 }
