@@ -23,7 +23,7 @@ namespace BubbleGame.Events
 
         public bool TryInvokeEvent<T>(T gameEvent) where T : GameEventBase
         {
-            if (!_listeners.TryGetValue(typeof(T), out Dictionary<int, Delegate> listenersById) || listenersById.Count == 0)
+            if (!_listeners.TryGetValue(typeof(T), out Dictionary<int, Delegate> listenersById))
             {
                 return false;
             }
