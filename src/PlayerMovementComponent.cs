@@ -18,6 +18,7 @@ public class PlayerMovementComponent : MonoBehaviour
     public Action OnEndMove;
 
     private Vector2 _targetPosition;
+    private bool _isMoving;
 
     public Vector3Int GridPosition => _tilePosition;
 
@@ -34,6 +35,12 @@ public class PlayerMovementComponent : MonoBehaviour
     public bool CanMove(GameInputs input)
     {
         bool canMove = false;
+
+        // A running move keeps its step: a new input is ignored until it ends.
+        if (_isMoving)
+        {
+            return false;
+        }
 
         switch (input)
         {
@@ -69,6 +76,7 @@ public class PlayerMovementComponent : MonoBehaviour
         
         float timeSinceDash = 0f;
         float x = 0;
+        _isMoving = true;
         // The last frame can overshoot _moveTime; clamped there, x reaches 1 and the end point is exact.
         while (timeSinceDash < _moveTime)
         {
@@ -85,6 +93,7 @@ public class PlayerMovementComponent : MonoBehaviour
         // The logical tile only changes after the animation, even if Return cleared _nextMove
         // mid-move.
         _tilePosition += _nextMove;
+        _isMoving = false;
         
         OnEndMove?.Invoke();
     }

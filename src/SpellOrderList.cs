@@ -24,6 +24,7 @@ public class SpellOrderList : MonoBehaviour
 
     private IEventService _eventService;
     private PlayerController _playerController;
+    private bool _isExecuting;
 
     private async void Start()
     {
@@ -36,6 +37,12 @@ public class SpellOrderList : MonoBehaviour
 
     private void PerformInput(RiseInputEvent inputEvent)
     {
+        // Nothing is queued or run while the queue runs, so the running list stays as it is.
+        if (_isExecuting)
+        {
+            return;
+        }
+
         // The execute command is never queued and does not count toward the limit.
         if (inputEvent.Input == GameInputs.EXECUTE_POTION)
         {
@@ -68,6 +75,7 @@ public class SpellOrderList : MonoBehaviour
     /// </summary>
     private async void ExecuteOrders()
     {
+        _isExecuting = true;
         foreach (RiseInputEvent order in _orderList)
         {
             _playerController.PerformInput(order);
@@ -77,6 +85,7 @@ public class SpellOrderList : MonoBehaviour
         }
         
         ClearOrderLists();
+        _isExecuting = false;
     }
 
     private void ClearOrderLists()

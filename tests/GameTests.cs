@@ -80,6 +80,8 @@ public class GameTests
         Assert.Equal(new[] { "MOVE_RIGHT", "MOVE_LEFT", "MOVE_RIGHT" }, Texts("Order(Clone)"));
         Assert.Equal(Vector3Int.zero, Player.GridPosition);
 
+        Game.Find<Button>("EXECUTE_POTION").onClick.Invoke();
+        Engine.RunUntilIdle(20);
         Play("EXECUTE_POTION");
 
         Assert.Equal(new Vector3Int(1, 0, 0), Player.GridPosition);
