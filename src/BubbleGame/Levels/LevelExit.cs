@@ -47,7 +47,7 @@ namespace BubbleGame.Levels
             }
             
             // After the last level, the menu is shown and the scene stays loaded.
-            _menu.gameObject.SetActive(true);
+            _menu.SetActive(true);
             
             
         }
